@@ -727,8 +727,8 @@ namespace Charthostbase
 
             RegistryKey locKey = Registry.ClassesRoot.OpenSubKey(locBuilder.ToString(), true);
             locKey.DeleteSubKey("Control", false);
-            locKey.OpenSubKey("InprocServer32", true);
-            locKey.DeleteSubKey("CodeBase", false);
+            RegistryKey locSubKey = locKey.OpenSubKey("InprocServer32", true);
+            locSubKey.DeleteValue("CodeBase", false);
             locKey.Close();
         }
 
