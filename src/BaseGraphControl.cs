@@ -446,10 +446,25 @@ namespace Charthostbase
             this.chart.DataBindTable(v, xvaluename);
         }
 
-        // a voir trivial
+        // bindage avec du csv : noms des colonnes en premiere ligne, valeur X en premiere colonne
         public void SetCsvData(string xmldata)
         {
-            MessageBox.Show("SetCsvData");
+            if (!keyCodeSet)
+            {
+                throw new Exception("Licence Dundas non enregistrée");
+            }
+            DataTable t = new DataTable();
+            string[] lines = xmldata.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string name in lines[0].Split(','))
+            {
+                t.Columns.Add(name);
+            }
+            for (int i = 1; i < lines.Length; i++)
+            {
+                t.Rows.Add(lines[i].Split(','));
+            }
+            this.chart.Series.Clear();
+            this.chart.DataBindTable(new DataView(t), t.Columns[0].ColumnName);
         }
 
         // a voir trivial
@@ -464,10 +479,13 @@ namespace Charthostbase
             this.chart.ResumeLayout(force == 0 ? false : true);
         }
 
-        // pas fait
+        // info-bulle de toutes les series
         public void SetTooltip(string text)
         {
-            return;
+            foreach (Series s in this.chart.Series)
+            {
+                s.ToolTip = text;
+            }
         }
 
         // pour couper un axe en deux
@@ -533,7 +551,7 @@ namespace Charthostbase
         // bande de design pour separer les barres du fond d'ecran
         public void AddStripLine(string xy, double stripWidth, int stripWidthType, double interval, int intervalType, double intervalOffset, int intervalOffsetType, int red, int green, int blue)
         {
-            if (xy != "X" && xy == "Y")
+            if (xy != "X" && xy != "Y")
             {
                 throw(new System.Exception("invalid parameter xy : should be 'X' or 'Y'"));
             }
@@ -581,7 +599,7 @@ namespace Charthostbase
             double interval, int intervalType, double intervalOffset, int intervalOffsetType, 
             int red, int green, int blue)
         {
-            if (xy != "X" && xy == "Y")
+            if (xy != "X" && xy != "Y")
             {
                 throw(new System.Exception("invalid parameter xy : should be 'X' or 'Y'"));
             }

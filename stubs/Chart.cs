@@ -169,6 +169,7 @@ namespace Dundas.Charting.WinControl
         public Color BorderColor { get; set; }
         public SeriesChartType Type { get; set; }
         public bool ShowLabelAsValue { get; set; }
+        public string ToolTip { get; set; }
 
         // attributs personnalises, par nom
         public string this[string name]

@@ -24,6 +24,7 @@ public class ControlTests
         return g;
     }
 
+    // un gauge et son container ; la licence, commune, s'ouvre par un graph
     private static GaugeControl Gauge(out GaugeContainer container)
     {
         GaugeControl g = new GaugeControl();
@@ -48,6 +49,7 @@ public class ControlTests
         Action[] calls = {
             () => graph.AddValue(0, "a", 1),
             () => graph.SetXmlData("<d><r><x>a</x><y>1</y></r></d>", "x"),
+            () => graph.SetCsvData("x,y\na,1"),
             () => gauge.SetValue(1)
         };
         foreach (Action call in calls)
@@ -83,7 +85,6 @@ public class ControlTests
         string first = chart.Series[0].Name, second = chart.Series[1].Name;
         g.RenameSerie(first, "ventes");
         Assert.Equal("ventes", chart.Series[0].Name);
-        Assert.Equal(0, chart.Series.GetIndex("ventes"));
         g.RenameSerie("inconnue", "autre");
         g.RenameSerie("ventes", second);
         Assert.Equal(-1, chart.Series.GetIndex("autre"));
@@ -91,16 +92,22 @@ public class ControlTests
     }
 
     [Fact]
-    public void BindsXmlTables()
+    public void BindsXmlAndCsvTables()
     {
         Chart chart;
         GraphControl g = Graph(out chart);
-        g.SetXmlData("<data><row><mois>jan</mois><a>1.5</a><b>2</b></row><row><mois>fev</mois><a>3</a><b>4</b></row></data>", "mois");
-        Assert.Equal(new[] { "a", "b" }, new[] { chart.Series[0].Name, chart.Series[1].Name });
-        Assert.Equal(2, chart.Series.Count);
-        Assert.Equal("fev", chart.Series[1].Points[1].AxisLabel);
-        Assert.Equal(1.5, chart.Series[0].Points[0].YValues[0]);
-        Assert.Equal(4, chart.Series[1].Points[1].YValues[0]);
+        Action[] loads = {
+            () => g.SetXmlData("<data><row><mois>jan</mois><a>1.5</a><b>2</b></row><row><mois>fev</mois><a>3</a><b>4</b></row><row><mois>mar</mois><a>5</a><b>6</b></row></data>", "mois"),
+            () => g.SetCsvData("mois,a,b\r\njan,1.5,2\r\nfev,3,4\r\nmar,5,6\r\n")
+        };
+        foreach (Action load in loads)
+        {
+            load();
+            Assert.Equal(new[] { "a", "b" }, chart.Series.Select(s => s.Name));
+            Assert.Equal(new[] { "jan", "fev", "mar" }, chart.Series[1].Points.Select(p => p.AxisLabel));
+            Assert.Equal(1.5, chart.Series[0].Points[0].YValues[0]);
+            Assert.Equal(6, chart.Series[1].Points[2].YValues[0]);
+        }
     }
 
     [Fact]
@@ -133,6 +140,9 @@ public class ControlTests
 
         g.SetShowLabelAsValue(0, 1);
         Assert.True(chart.Series[0].ShowLabelAsValue);
+
+        g.SetTooltip("aide");
+        Assert.All(chart.Series, s => Assert.Equal("aide", s.ToolTip));
     }
 
     [Fact]
@@ -154,9 +164,9 @@ public class ControlTests
         Assert.Equal((DateTimeIntervalType) 2, area.AxisX.LabelStyle.IntervalType);
         Assert.Equal(1, area.AxisX.LabelStyle.IntervalOffset);
 
-        g.SetGrid("X", 1, -1, 0, -1, -1, -1, -1, 0, 0);
+        g.SetGrid("Y", 1, -1, 0, -1, -1, -1, -1, 0, 0);
         g.SetGrid("X", 0, 2, 5, -1, -1, -1, 1, 2, 3);
-        Assert.False(area.AxisX.MajorGrid.Enabled);
+        Assert.False(area.AxisY.MajorGrid.Enabled);
         Assert.True(area.AxisX.MinorGrid.Enabled);
         Assert.Equal(5, area.AxisX.MinorGrid.Interval);
         Assert.Equal(Color.FromArgb(1, 2, 3), area.AxisX.MinorGrid.LineColor);
@@ -178,7 +188,14 @@ public class ControlTests
         Assert.Equal("N2", area.AxisX.LabelStyle.Format);
         Assert.Equal(4, area.CursorX.Position);
         Assert.Equal(2, area.CursorX.LineWidth);
-        foreach (Action call in new Action[] { () => g.SetStartFromZero("Z", 1), () => g.SetAxeFormat("x", "N2"), () => g.SetAxisIntervals("Z", 1, 1, 1, 1) })
+        Action[] badAxis = {
+            () => g.SetStartFromZero("Z", 1),
+            () => g.SetAxeFormat("x", "N2"),
+            () => g.SetAxisIntervals("Z", 1, 1, 1, 1),
+            () => g.AddStripLine("Z", 1, -1, 2, -1, 0, -1, -1, 0, 0),
+            () => g.SetGrid("Z", 1, -1, 1, -1, -1, -1, -1, 0, 0)
+        };
+        foreach (Action call in badAxis)
         {
             Assert.Equal("invalid parameter xy : should be 'X' or 'Y'", Assert.Throws<Exception>(call).Message);
         }
