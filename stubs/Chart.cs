@@ -292,12 +292,14 @@ namespace Dundas.Charting.WinControl
             }
         }
 
+        // chaque colonne dans la couleur de son point, sinon de sa serie, sinon ForeColor
         protected override void Draw(Graphics g)
         {
             base.Draw(g);
             EachColumn((s, i, r) =>
             {
-                using (Brush b = new SolidBrush(s.Points[i].Color.IsEmpty ? s.Color : s.Points[i].Color))
+                Color c = s.Points[i].Color.IsEmpty ? s.Color : s.Points[i].Color;
+                using (Brush b = new SolidBrush(c.IsEmpty ? ForeColor : c))
                 {
                     g.FillRectangle(b, r);
                 }
