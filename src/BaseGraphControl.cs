@@ -747,6 +747,7 @@ namespace Charthostbase
             locKey.DeleteSubKey("Control", false);
             RegistryKey locSubKey = locKey.OpenSubKey("InprocServer32", true);
             locSubKey.DeleteValue("CodeBase", false);
+            locSubKey.Close();
             locKey.Close();
         }
 

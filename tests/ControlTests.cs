@@ -70,7 +70,7 @@ public class ControlTests
     {
         Chart chart;
         GraphControl g = Graph(out chart);
-        Assert.Equal(CouleurIxrera.Palette.Length, chart.Series.Count);
+        Assert.Equal(CouleurIxrera.Palette, chart.Series.Select(s => s.Color));
         g.AddValue(0, "jan", 1.5);
         g.AddValue(1, "fev", 2);
         Assert.Equal("jan", chart.Series[0].Points[0].AxisLabel);
