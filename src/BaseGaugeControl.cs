@@ -35,6 +35,8 @@ namespace Charthostbase
 		private const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
 		private const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
 		private const int S_OK = 0;
+		// options demandées par l'hôte (une page web demande untrusted caller)
+		private int safetyOptions = 0;
 
 		#endregion
 
@@ -125,14 +127,21 @@ namespace Charthostbase
 		public void SaveAsImage(String fileName, String format, int compression)
 		{
 			GaugeImageFormat lFormat;
+
+			// appelé par une page web : l'image reste dans le dossier temporaire
+			if ((safetyOptions & INTERFACESAFE_FOR_UNTRUSTED_CALLER) != 0)
+				fileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName(fileName));
+
 			switch (format.ToLower())
 			{
 				case "jpeg":
+				case "jpg":
 					lFormat = GaugeImageFormat.Jpeg;
 					break;
 				case "png":
 					lFormat = GaugeImageFormat.Png;
 					break;
+				case "tif":
 				case "tiff":
 					lFormat = GaugeImageFormat.Tiff;
 					break;
@@ -152,6 +161,7 @@ namespace Charthostbase
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 			
@@ -330,6 +340,7 @@ namespace Charthostbase
 
 		int IObjectSafety.SetInterfaceSafetyOptions(ref System.Guid riid, int dwOptionSetMask, int dwEnabledOptions)
 		{
+			safetyOptions = (safetyOptions & ~dwOptionSetMask) | (dwEnabledOptions & dwOptionSetMask);
 			return S_OK;
 		}
 		#endregion

@@ -36,6 +36,8 @@ namespace Charthostbase
         private const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
         private const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
         private const int S_OK = 0;
+        // options demandees par l'hote (une page web demande untrusted caller)
+        private int safetyOptions = 0;
 
         private System.ComponentModel.Container components;
 
@@ -100,6 +102,12 @@ namespace Charthostbase
         {
             ChartImageFormat i;
 
+            // appele par une page web : l'image reste dans le dossier temporaire
+            if ((safetyOptions & INTERFACESAFE_FOR_UNTRUSTED_CALLER) != 0)
+            {
+                fileName = Path.Combine(Path.GetTempPath(), Path.GetFileName(fileName));
+            }
+
             switch(format.ToLower())
             {
                 case "jpeg":
@@ -109,6 +117,7 @@ namespace Charthostbase
                 case "png":
                     i = ChartImageFormat.Png;
                     break;
+                case "tif":
                 case "tiff":
                     i = ChartImageFormat.Tiff;
                     break;
@@ -126,9 +135,9 @@ namespace Charthostbase
             {
                 this.chart.SaveAsImage(fileName, i);
             } 
-            catch ( Exception ex ) 
+            catch ( Exception ) 
             {
-                ex.ToString();
+                throw;
             }
         }
 
@@ -718,6 +727,7 @@ namespace Charthostbase
 
         int IObjectSafety.SetInterfaceSafetyOptions( ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
         {
+            safetyOptions = (safetyOptions & ~dwOptionSetMask) | (dwEnabledOptions & dwOptionSetMask);
             return S_OK;
         }
 

@@ -243,11 +243,23 @@ public class ControlTests
         graph.AddValue(0, "a", 1);
         gauge.AddRange(0, 50, 0xFF0000);
         string file = Path.GetTempFileName();
-        foreach (Action save in new Action[] { () => graph.SaveAsImage(file, format, 0), () => gauge.SaveAsImage(file, format, 0) })
+        // une page web demande untrusted caller puis data, comme le fait le navigateur :
+        // le chemin qu'elle donne ne sort plus du dossier temporaire
+        string page = Path.Combine(Path.GetTempPath(), "ailleurs", Path.GetFileName(file));
+        MethodInfo safety = typeof(BaseGraphControl).Assembly.GetType("Charthostbase.IObjectSafety").GetMethod("SetInterfaceSafetyOptions");
+        foreach (string target in new[] { file, page })
         {
-            File.Delete(file);
-            save();
-            Assert.Equal(magic, File.ReadAllBytes(file).Take(magic.Length));
+            foreach (Action save in new Action[] { () => graph.SaveAsImage(target, format, 0), () => gauge.SaveAsImage(target, format, 0) })
+            {
+                File.Delete(file);
+                save();
+                Assert.Equal(magic, File.ReadAllBytes(file).Take(magic.Length));
+            }
+            foreach (object control in new object[] { graph, gauge })
+            {
+                safety.Invoke(control, new object[] { Guid.Empty, 1, 1 });
+                safety.Invoke(control, new object[] { Guid.Empty, 2, 2 });
+            }
         }
         File.Delete(file);
     }
