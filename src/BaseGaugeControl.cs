@@ -16,10 +16,10 @@ namespace Charthostbase
 	public delegate void GaugeEventRButtonUp();
 
 	[System.Runtime.InteropServices.ComVisible(false)]
-	public delegate void GraphEventLButtonUp(int pointIndex, string txt, string lbl, string serie);
+	public delegate void GraphEventLButtonUp(int pointIndex, string lbl, string val, string serie);
 
 	[System.Runtime.InteropServices.ComVisible(false)]
-	public delegate void GraphEventRButtonUp(int pointIndex, string txt, string lbl, string serie);
+	public delegate void GraphEventRButtonUp(int pointIndex, string lbl, string val, string serie);
 
 	[System.Runtime.InteropServices.ComVisible(true), System.Runtime.InteropServices.ProgId("Charthost.BaseGaugeControl")]
 	[System.Runtime.InteropServices.Guid("06534BDA-A8BA-4559-BBC7-67ABD181B1B1")]
