@@ -456,14 +456,14 @@ namespace Charthostbase
         }
 
         // bindage avec du csv : noms des colonnes en premiere ligne, valeur X en premiere colonne
-        public void SetCsvData(string xmldata)
+        public void SetCsvData(string csvdata)
         {
             if (!keyCodeSet)
             {
                 throw new Exception("Licence Dundas non enregistrée");
             }
             DataTable t = new DataTable();
-            string[] lines = xmldata.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = csvdata.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string name in lines[0].Split(','))
             {
                 t.Columns.Add(name);
