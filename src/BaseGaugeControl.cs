@@ -215,8 +215,8 @@ namespace Charthostbase
 			rng.StartWidth = 10f;
 			rng.EndWidth = 10f;
 			gaugeContainer.CircularGauges[0].Ranges.Add(rng);
-			rng.StartValue = (double) startValue;
-			rng.EndValue = (double) endValue;
+			rng.StartValue = startValue;
+			rng.EndValue = endValue;
 
 
 			gaugeContainer.StateIndicators[0].Visible = false;

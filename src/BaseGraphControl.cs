@@ -338,10 +338,10 @@ namespace Charthostbase
         public void SetCursorX(int position, int lineWidth, int lineStyle, int red, int green, int blue)
         {
             Dundas.Charting.WinControl.Cursor c= this.chart.ChartAreas["Default"].CursorX;
-            c.LineWidth = (int) lineWidth;
+            c.LineWidth = lineWidth;
             c.LineStyle = (ChartDashStyle)lineStyle;
             c.LineColor = Color.FromArgb(red, green, blue);
-            c.SetCursorPosition((double) position);
+            c.SetCursorPosition(position);
         }
         
         // montrer / cacher legende
@@ -364,16 +364,7 @@ namespace Charthostbase
         {
             ChartArea3DStyle s;
             s = ((ChartArea3D) this.chart.ChartAreas[0]).Area3DStyle;
-            int	enable = 0;
-            if (yesno == 0)
-            {
-                enable = 0;
-            }
-            else
-            {
-                enable = 1;
-            }
-            s.Enable3D = (enable == 0 ? false : true);
+            s.Enable3D = (yesno != 0);
         }
 
         // remet le tout a zero
